@@ -269,7 +269,7 @@ namespace DynamiCubeInDotNet
 			DataSet ds = new DataSet("Unbound_Cube_Data");
 
 			// get data from NWIND.MDB (should be installed by vb6!)
-			string conStr = "provider=microsoft.jet.oledb.4.0;data source=c:\\program files\\microsoft visual studio\\vb98\\nwind.mdb";
+			string conStr = System.Configuration.ConfigurationManager.ConnectionStrings["Northwind"].ConnectionString;
 			System.Data.OleDb.OleDbConnection myCon = new System.Data.OleDb.OleDbConnection(conStr);
 			System.Data.OleDb.OleDbDataAdapter myData = new System.Data.OleDb.OleDbDataAdapter("select * from customers", myCon);
 
