@@ -79,6 +79,8 @@ namespace AxDynamiCubeLib
 					LayOut();
 				};
 				Controls.Add(box);
+				// docked in turn from the last control, so the first filter stays on top
+				Controls.SetChildIndex(box, 1);
 			}
 			LayOut();
 		}
