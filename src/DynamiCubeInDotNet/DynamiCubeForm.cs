@@ -175,7 +175,7 @@ namespace DynamiCubeInDotNet
 			// fix our month and quarter captions
 			string[] months = {"Jan", "Feb", "Mar", "Apr", "May", "Jun", "Jul", "Aug", "Sep", "Oct", "Nov", "Dec"};
 
-			foreach (DynamiCubeLib.DataItem item in ((DynamiCubeLib.Field)axDCube1.Fields.Item("Month")).DataItems)
+			foreach (DynamiCubeLib.DataItem item in axDCube1.Fields.Item("Month").DataItems)
 			{	
 
 				item.Caption = months[Convert.ToInt32(item.Caption) -1];
@@ -183,7 +183,7 @@ namespace DynamiCubeInDotNet
 
 
 			// fix our month and quarter captions
-			foreach (DynamiCubeLib.DataItem item in ((DynamiCubeLib.Field)axDCube1.Fields.Item("Quarter")).DataItems)
+			foreach (DynamiCubeLib.DataItem item in axDCube1.Fields.Item("Quarter").DataItems)
 			{	
 
 				item.Caption = "Qtr" + item.Name;
@@ -231,7 +231,7 @@ namespace DynamiCubeInDotNet
 						int qty = Convert.ToInt32(orderDetail["Quantity"]);
 						float price = Convert.ToSingle(orderDetail["UnitPrice"]);
 						float discount = Convert.ToSingle(orderDetail["Discount"]);
-						float sold = qty * price * ((float)1 - discount);
+						float sold = qty * price * (1 - discount);
 
 
 
@@ -353,7 +353,7 @@ namespace DynamiCubeInDotNet
 		private void checkBox2_CheckedChanged(object sender, System.EventArgs e)
 		{
 			// just drop through all our fields and turn on/off footer visibility
-			foreach (DynamiCubeLib.Field f in (DynamiCubeLib.IFields)axDCube1.Fields)
+			foreach (DynamiCubeLib.Field f in axDCube1.Fields)
 			{
 				f.GroupFooterVisible = checkBox2.Checked;
 			}

@@ -12,11 +12,7 @@ namespace DynamiCubeLib
 	public enum DataTypeConstants { DATATYPE_NUMERIC = 1 }
 	public enum AggregateFunctions { SUMNA, AVG }
 
-	public interface IFields : IEnumerable
-	{
-	}
-
-	public class Fields : IFields
+	public class Fields : IEnumerable
 	{
 		internal List<Field> All = new List<Field>();
 		AxDCube cube;
