@@ -68,14 +68,13 @@ namespace AxDynamiCubeLib
 			filters.Clear();
 			foreach (Field field in Axis(OrientationConstants.FILTER))
 			{
-				Field filter = field;
 				ComboBox box = new ComboBox { Dock = DockStyle.Top, DropDownStyle = ComboBoxStyle.DropDownList };
 				box.Items.Add("(All)");
-				box.Items.AddRange(filter.DataItems.Select(i => i.Caption).ToArray());
+				box.Items.AddRange(field.DataItems.Select(i => i.Caption).ToArray());
 				box.SelectedIndex = 0;
 				box.SelectedIndexChanged += delegate
 				{
-					filters[filter] = box.SelectedIndex == 0 ? null : filter.DataItems[box.SelectedIndex - 1].Name;
+					filters[field] = box.SelectedIndex == 0 ? null : field.DataItems[box.SelectedIndex - 1].Name;
 					LayOut();
 				};
 				Controls.Add(box);
